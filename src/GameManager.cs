@@ -6,16 +6,6 @@ using GoogleMobileAds.Api;
 using GoogleMobileAds.Common;
 using System;
 
-/// <summary>
-/// Only GameOver and Complate trigger work; Opening does nothing.
-/// </summary>
-public enum GameManagerState
-{
-	Opening,
-	Complate,
-    GameOver,
-}
-
 public class GameManager : MonoBehaviour
 {
     public string rateUrl = "https://play.google.com/store/apps/details?id=com.elverio.darts";

@@ -1,4 +1,5 @@
 /// <summary>
+/// Only GameOver and Complate trigger work; Opening does nothing.
 /// Unity serializes enum fields by number, so reordering these can change stored values.
 /// </summary>
 public enum GameManagerState
