@@ -41,12 +41,11 @@ namespace GooglePlayGames
             callback(true);
         }
 
-        // Keeps the board's higher score; a score sent while signed out is lost.
+        // Keeps the board's higher score.
         public void ReportScore(long score, string board, Action<bool> callback)
         {
-            if (authenticated)
-                boards[board] = Math.Max(score, boards.GetValueOrDefault(board));
-            callback(authenticated);
+            boards[board] = Math.Max(score, boards.GetValueOrDefault(board));
+            callback(true);
         }
 
         public void ShowLeaderboardUI(string board) =>
