@@ -342,7 +342,7 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<T> Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+        internal static T[] Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 
         // Start runs once, in the order the objects were created, also for those created or activated meanwhile.
         static void StartAll()
@@ -362,11 +362,11 @@ namespace UnityEngine
         // Pairs of colliders that begin to overlap, of which one at least has a Rigidbody2D.
         static void Triggers()
         {
-            var colliders = Active<Collider2D>().ToList();
+            var colliders = Active<Collider2D>();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D a, Collider2D b)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < colliders.Length; i++)
+                for (int j = i + 1; j < colliders.Length; j++)
                 {
                     var pair = (colliders[i], colliders[j]);
                     if ((pair.Item1.GetComponent<Rigidbody2D>() ?? pair.Item2.GetComponent<Rigidbody2D>()) is null || !pair.Item1.Overlaps(pair.Item2))
