@@ -132,7 +132,7 @@ public static class Player
         shoot.root = pen;
         shoot.target = new GameObject("Target", false).transform;
         shoot.target.parent = pen.transform;
-        shoot.target.position = new Vector2(0, 1);
+        shoot.target.position = new Vector2(0, -1);
         if (n < 6)
         {
             RotationPen swing = pen.AddComponent<RotationPen>();

@@ -208,6 +208,11 @@ public class GameManager : MonoBehaviour
         int n = PlayerPrefs.GetInt("Stage");
         n = n + 1;
         PlayerPrefs.SetInt("Stage", n);
+        // Only game over shows the interstitial; release it before the next stage loads.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         SceneManager.LoadScene(strLevel);
     }
 

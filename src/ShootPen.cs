@@ -39,8 +39,8 @@ public class ShootPen : MonoBehaviour
     void CheckTouchScreen()
     {
         //Start To Screen
-        velocity = new Vector2(this.transform.position.x - target.position.x, this.transform.position.y - target.position.y);
-        // Pen at (0,0) and target at (0,4) give (0,-4), normalized to (0,-1), so velocity is
+        velocity = new Vector2(target.position.x - this.transform.position.x, target.position.y - this.transform.position.y);
+        // Pen at (0,0) and target at (0,-4) give (0,-4), normalized to (0,-1), so velocity is
         // (0,-speed). Equal positions give zero velocity.
         velocity.Normalize();
 

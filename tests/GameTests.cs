@@ -54,17 +54,20 @@ public class GameTests
     }
 
     [Fact]
-    public void TapThrowsThePenAwayFromItsTargetOnce()
+    public void TapThrowsThePenTowardItsTargetOnce()
     {
         Start("");
         Run("click play", "wait 0.5");
         ShootPen pen = Find<ShootPen>();
         double angle = pen.transform.rotation.angle * Math.PI / 180;
         Assert.True(angle > 0.5);
+        Vector3 toTarget = pen.target.position - pen.transform.position;
         Assert.StartsWith("sound swipe\n", Run("tap"));
         Vector2 velocity = pen.GetComponent<Rigidbody2D>().velocity;
         Assert.Equal(10 * Math.Sin(angle), velocity.x, 3);
         Assert.Equal(-10 * Math.Cos(angle), velocity.y, 3);
+        Assert.Equal(10 * toTarget.x, velocity.x, 3);
+        Assert.Equal(10 * toTarget.y, velocity.y, 3);
 
         Assert.DoesNotContain("swipe", Run("tap"));
         Assert.Equal(velocity, pen.GetComponent<Rigidbody2D>().velocity);
