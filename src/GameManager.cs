@@ -148,7 +148,7 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetInt("BestScore", score);
                 // Only a new local best is reported, with the result ignored, so a failed report
                 // is not retried until the next best.
-                OnAddScoreToLeaderboard("LEADERBOARD_ID_PLACEHOLDER", score);
+                OnAddScoreToLeaderboard(GPGSIds.leaderboard_best_score, score);
 
             }
             textBest.GetComponent<Text>().text = "BEST: " + PlayerPrefs.GetInt("BestScore").ToString();
@@ -163,7 +163,7 @@ public class GameManager : MonoBehaviour
             if (score > PlayerPrefs.GetInt("BestScore"))
             {
                 PlayerPrefs.SetInt("BestScore", score);
-                OnAddScoreToLeaderboard("LEADERBOARD_ID_PLACEHOLDER", score);
+                OnAddScoreToLeaderboard(GPGSIds.leaderboard_best_score, score);
 
             }
             textBest2.GetComponent<Text>().text = "BEST: " + PlayerPrefs.GetInt("BestScore").ToString();
@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour
     {
         if(Social.localUser.authenticated)
         {
-            PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+            PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_best_score);
         }
         else
         {
@@ -280,8 +280,8 @@ public class GameManager : MonoBehaviour
             {
                 if (success)
                 {
-                    OnAddScoreToLeaderboard("LEADERBOARD_ID_PLACEHOLDER", PlayerPrefs.GetInt("BestScore"));
-                    PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER");
+                    OnAddScoreToLeaderboard(GPGSIds.leaderboard_best_score, PlayerPrefs.GetInt("BestScore"));
+                    PlayGamesPlatform.Instance.ShowLeaderboardUI(GPGSIds.leaderboard_best_score);
                 }
             });
         }
