@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
         // Clears the carried score so the next run starts at zero.
         PlayerPrefs.SetInt("Score", 0);
     }
-    public void SetGameManaGerState(GameManagerState state)
+    public void SetGameManagerState(GameManagerState state)
     {
         GMState = state;
         UpdateGameManagerState();
@@ -188,7 +188,7 @@ public class GameManager : MonoBehaviour
 
     public void ChangeToOpeningState()
     {
-        SetGameManaGerState(GameManagerState.Opening);
+        SetGameManagerState(GameManagerState.Opening);
     }
 
     public void GameOver()
