@@ -28,7 +28,7 @@ public class BoomScript : MonoBehaviour {
         HidenObjectScreen();
         Instantiate(particleBoom, transform.position, Quaternion.identity);
         SoundController.playSound(soundGame.boom);
-        // Invoke still runs on the deactivated object, since only disabling the behaviour cancels
+        // Invoke still runs on the deactivated object; neither deactivating nor disabling cancels
         // it.
         Invoke("CallGameOver", 1f);
     }

@@ -19,7 +19,7 @@ public class HorizontalScript : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // Direction should be 1 or -1; 0 leaves the object still until it drifts past an edge.
+        // Direction should be 1 or -1; 0 leaves the object still unless it starts past an edge.
         transform.position = new Vector2(transform.position.x + direction * Time.deltaTime * speed,transform.position.y);
         // The position can overshoot the edge by one frame's step before the direction flips back.
         if (transform.position.x > initalPositionX + rangeMax)

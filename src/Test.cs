@@ -19,8 +19,8 @@ public class Test : MonoBehaviour
         {
             this.gameObject.GetComponent<Test>().enabled = false;
 
-            // Re-enables after one second. Invoke still fires while this component is disabled;
-            // only deactivating the object stops it.
+            // Re-enables after one second. Invoke still fires while this component is disabled or
+            // the object is deactivated.
             Invoke("GunRotation", 1.0f);
         }
         this.transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Sin(Time.time * speed) * angleMax);
